@@ -1,0 +1,7 @@
+public enum BulletType
+{
+	Air,
+	Fire,
+	Earth,
+	Water
+}

@@ -1,0 +1,6 @@
+public enum InteractibeButtonType
+{
+	HasTries,
+	HasContinues,
+	NoContinues
+}

@@ -1,0 +1,13 @@
+public enum LevelState
+{
+	Init,
+	Play,
+	PauseDialog,
+	RoundCompletedDialog,
+	TutoriaDialog,
+	FBShare,
+	GameOverLabel,
+	GameOverMenu,
+	Restart,
+	Continue
+}

@@ -1,0 +1,6 @@
+public enum MonsterState
+{
+	run,
+	damaged,
+	die
+}

@@ -1,0 +1,7 @@
+public enum MyMonsterType
+{
+	MainType,
+	Biggy,
+	Peon,
+	Speeder
+}
