@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 public class InteractibeStateButton : MonoBehaviour 
 {
@@ -10,8 +11,8 @@ public class InteractibeStateButton : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Works out, each physics step, whether this button's condition holds: tries left, an extra
-	/// continue, or no continue available and none bought yet.
+	/// Makes the button interactable, each physics step, exactly when its condition holds: tries
+	/// left, an extra continue, or no continue available and none bought yet.
 	/// </summary>
 	void FixedUpdate ()
 	{
@@ -26,5 +27,6 @@ public class InteractibeStateButton : MonoBehaviour
 		{
 			isActive = !BillingManager.Instance.HasExtraContinue() && GameplayManager.Instance.ContinueBought == 0;
 		}
+		GetComponent<Button>().interactable = isActive;
 	}
 }
