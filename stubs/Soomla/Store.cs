@@ -99,7 +99,7 @@ namespace Soomla.Store
 
 	public static class StoreInventory
 	{
-		public static int GetItemBalance (string itemId) { return PlayerPrefs.GetInt ("soomla.balance." + SoomlaStore.items[itemId].ID); }
+		public static int GetItemBalance (string itemId) { return PlayerPrefs.GetInt (BalanceKey (SoomlaStore.items[itemId])); }
 		public static void GiveItem (string itemId, int amount) { Change (SoomlaStore.items[itemId], amount); }
 		public static void TakeItem (string itemId, int amount) { Change (SoomlaStore.items[itemId], -amount); }
 
@@ -113,10 +113,12 @@ namespace Soomla.Store
 			else GiveItem (itemId, 1);
 		}
 
+		static string BalanceKey (VirtualItem item) { return "soomla.balance." + item.ID; }
+
 		static void Change (VirtualItem item, int amount)
 		{
 			int balance = Math.Max (0, GetItemBalance (item.ID) + amount);
-			PlayerPrefs.SetInt ("soomla.balance." + item.ID, balance);
+			PlayerPrefs.SetInt (BalanceKey (item), balance);
 			if (item is VirtualCurrency) StoreEvents.OnCurrencyBalanceChanged ((VirtualCurrency)item, balance, amount);
 			else StoreEvents.OnGoodBalanceChanged ((VirtualGood)item, balance, amount);
 		}

@@ -130,23 +130,24 @@ namespace UnityEngine
 						b.enabledNow = true;
 						Send (b, "OnEnable");
 					}
-				} else if (b.enabledNow) {
-					b.enabledNow = false;
-					Send (b, "OnDisable");
+				} else {
+					Disable (b);
 				}
 			}
+		}
+
+		static void Disable (MonoBehaviour b)
+		{
+			if (!b.enabledNow) return;
+			b.enabledNow = false;
+			Send (b, "OnDisable");
 		}
 
 		internal static void Remove (GameObject root)
 		{
 			if (root.destroyed) return;
 			var all = Subtree (root).ToList ();
-			foreach (var b in all.SelectMany (o => o.components).OfType<MonoBehaviour> ()) {
-				if (b.enabledNow) {
-					b.enabledNow = false;
-					Send (b, "OnDisable");
-				}
-			}
+			foreach (var b in all.SelectMany (o => o.components).OfType<MonoBehaviour> ()) Disable (b);
 			foreach (var o in all) {
 				o.destroyed = true;
 				objects.Remove (o);
@@ -210,8 +211,8 @@ namespace UnityEngine
 			var now = new HashSet<Tuple<Collider, Collider>> ();
 			for (int i = 0; i < colliders.Count; i++) {
 				for (int j = i + 1; j < colliders.Count; j++) {
-					var pair = Tuple.Create (colliders[i], colliders[j]);
 					if (!colliders[i].Overlaps (colliders[j])) continue;
+					var pair = Tuple.Create (colliders[i], colliders[j]);
 					now.Add (pair);
 					if (touching.Contains (pair)) continue;
 					Enter (colliders[i], colliders[j]);
