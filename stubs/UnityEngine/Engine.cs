@@ -56,12 +56,12 @@ namespace UnityEngine
 				}
 			}
 			if (Time.timeScale > 0) SendAll (behaviours, "FixedUpdate");
+			Triggers ();
 			SendAll (behaviours, "Update");
 			foreach (var routine in routines.ToList ()) {
 				if (!routine.Owner.enabledNow) routines.Remove (routine);
 				else if (Time.time >= routine.WakeTime) Resume (routine);
 			}
-			Triggers ();
 			Flush ();
 			if (pendingLevel != null) Load ();
 		}
