@@ -373,10 +373,10 @@ public class GameplayManager : MonoBehaviour
 			if (MonstersToInstantiate.Count > 0) 
 			{
 				// In rounds 7 to 14, after every tenth spawn, the next gap becomes a random 5 to
-				// 10 seconds instead of 2. For example, the 11th monster of round 8 waits that
-				// long.
+				// 10 seconds instead of 2, drawn once and kept until that spawn. For example, the
+				// 11th monster of round 8 waits that long.
 				SpawnInterval = LevelNumber > 6 && LevelNumber < 15 && CurrentLevelMonstersInstantiateCount > 0 && CurrentLevelMonstersInstantiateCount % 10 == 0 ? 
-					UnityEngine.Random.Range (ConstSpawnIntervalPauseMin, ConstSpawnIntervalPauseMax)
+					(SpawnInterval != ConstSpawnInterval ? SpawnInterval : UnityEngine.Random.Range (ConstSpawnIntervalPauseMin, ConstSpawnIntervalPauseMax))
 					: ConstSpawnInterval;
 			}
 			if (SpawnInterval != ConstSpawnInterval) Debug.Log ("New spawn interval is " + SpawnInterval);

@@ -62,6 +62,8 @@ public class RuleTests : GameTest {
 		Do ("wait 0.02");
 		var gap = GameplayManager.Instance.SpawnInterval;
 		Assert.True (longGap ? gap >= 5 && gap <= 10 : gap == 2, "gap " + gap);
+		Do ("wait 0.1");
+		Assert.Equal (gap, GameplayManager.Instance.SpawnInterval);
 	}
 
 	[Theory]
