@@ -98,7 +98,7 @@ public class GameOverPanel : MonoBehaviour {
 			ContinueGameButton.gameObject.SetActive (true);
 			ContinueGameButton.interactable = true;
 			BuyContinueButton.gameObject.SetActive (false);
-			TimerToNewLiveText.gameObject.SetActive (false);
+			TimerToNewLiveText.gameObject.SetActive (!BillingManager.Instance.HasTries ());
 		}
     }
 
