@@ -90,9 +90,9 @@ public class GameplayManager : MonoBehaviour
 	{
 		MonstersToInstantiate.Clear ();
 		MonstersToKill.Clear ();
-		foreach (var monsterObjet in MonsterObjects)
+		foreach (var monsterObject in MonsterObjects)
 		{
-			monsterObjet.GetComponent<MonsterBehavior> ().SelfDestroy ();
+			monsterObject.GetComponent<MonsterBehavior> ().SelfDestroy ();
 		}
 	}
 
@@ -390,7 +390,7 @@ public class GameplayManager : MonoBehaviour
 				// Picks a spawn point with an index from 0 to 3, so Respawns needs at least four
 				// entries.
 				int respawnIndex = UnityEngine.Random.Range(0, 4);
-				var go = (GameObject)Instantiate(this.Monsters[IAmMonster.GetKeyCode(nextMonster)], Respawns[respawnIndex].transform.position, Quaternion.identity);
+				var go = (GameObject)Instantiate(Monsters[IAmMonster.GetPrefabIndex(nextMonster)], Respawns[respawnIndex].transform.position, Quaternion.identity);
 					if (nextMonster.Type == MyMonsterType.Biggy)
 				{
 					// Biggies are lifted one unit when they spawn.
@@ -456,7 +456,7 @@ public class IAmMonster
 	/// Returns an index into GameplayManager.Monsters: 0 for Speeder, 1 for Peon, 2 for Biggy, and
 	/// 1 for any other type.
 	/// </summary>
-	public static int GetKeyCode(IAmMonster monster)
+	public static int GetPrefabIndex(IAmMonster monster)
 	{
 		if (monster.Type == MyMonsterType.Speeder)
 		{
@@ -484,8 +484,8 @@ public class LevelInfo
 	
 	static LevelInfo()
 	{
-		int indentCHecker = 7;
-		int indentBig = 4;
+		int speedersAndPeons = 7;
+		int biggies = 4;
 		SpeedersCounting [0] = 2;
 		SpeedersCounting [1] = 2;
 		SpeedersCounting [2] = 2;
@@ -516,26 +516,26 @@ public class LevelInfo
 		BiggiesCounting [7] = 3;
 		BiggiesCounting [8] = 3;
 		BiggiesCounting [9] = 4;
-		int strCounter = 0;
+		int roundInGroup = 0;
 		// From round 11 the pattern repeats in groups of three. Round 11 gets 7 speeders and 7
 		// peons, rounds 12 and 13 get 8 each, all with 4 biggies. Rounds 14, 15 and 16 then get 9,
 		// 10 and 10 with 5 biggies.
 		for (int i = 10; i < 1000; i++)
 		{
-			if (strCounter == 0 || strCounter == 1)
+			if (roundInGroup == 0 || roundInGroup == 1)
 			{
-				SpeedersCounting[i] = PeonsCounting[i] = indentCHecker;
-				BiggiesCounting[i] = indentBig;
-				if(strCounter != 1) indentCHecker++;
-				strCounter++;
+				SpeedersCounting[i] = PeonsCounting[i] = speedersAndPeons;
+				BiggiesCounting[i] = biggies;
+				if(roundInGroup != 1) speedersAndPeons++;
+				roundInGroup++;
 			} else
-			if (strCounter == 2)
+			if (roundInGroup == 2)
 			{
-				SpeedersCounting[i] = PeonsCounting[i] = indentCHecker;
-				BiggiesCounting[i] = indentBig;
-				indentCHecker++;
-				indentBig++;
-				strCounter = 0;
+				SpeedersCounting[i] = PeonsCounting[i] = speedersAndPeons;
+				BiggiesCounting[i] = biggies;
+				speedersAndPeons++;
+				biggies++;
+				roundInGroup = 0;
 			}
 		}
 	}
