@@ -6,7 +6,7 @@ public class AudioController : MonoBehaviour {
 	public AudioSource Player;
 	public AudioClip[] Music;
 	public static AudioController Instance;
-	int SoundCounter;
+	int CurrentTrack;
 	public bool SoundEnabled = true;
 
 	// Use this for initialization
@@ -22,11 +22,11 @@ public class AudioController : MonoBehaviour {
 	}
 
 	void Start () {
-		int Trax = Random.Range (0, Music.Length);
+		int FirstTrack = Random.Range (0, Music.Length);
 		
 		Instance = this; 
 		Player = GetComponent<AudioSource> ();
-		Player.clip = Music [Trax];
+		Player.clip = Music [FirstTrack];
 		Player.Play ();
 	}
 
@@ -48,8 +48,8 @@ public class AudioController : MonoBehaviour {
 		// When a track ends, another is picked at random and may repeat. StopPlay clears
 		// SoundEnabled, so a pause isn't treated as an ending.
 		if (!Player.isPlaying && SoundEnabled) {
-			SoundCounter = Random.Range(0, Music.Length);
-			Player.clip = Music [SoundCounter];
+			CurrentTrack = Random.Range(0, Music.Length);
+			Player.clip = Music [CurrentTrack];
 			Player.Play ();
 		}
 	}
