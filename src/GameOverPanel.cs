@@ -94,7 +94,7 @@ public class GameOverPanel : MonoBehaviour {
 		Debug.Log ("---" + good.ID + " " + balance + " " + amountAdded);
 		// Reacts only when exactly one continue is added. The buy button is then replaced by an
 		// active Continue button.
-		if (good.ID == "game_continue" && amountAdded == 1) {
+		if (good.ID == ShopAssets.EXTRACONTINUE_ITEM_ID && amountAdded == 1) {
 			ContinueGameButton.gameObject.SetActive (true);
 			ContinueGameButton.interactable = true;
 			BuyContinueButton.gameObject.SetActive (false);
@@ -102,11 +102,11 @@ public class GameOverPanel : MonoBehaviour {
 		}
     }
 
-    void onCurrencyBalanceChanged(VirtualCurrency vc,int i1, int i2)
+    void onCurrencyBalanceChanged(VirtualCurrency vc,int balance, int amountAdded)
     {
 		// Only a positive amount added to tries brings back Restart and hides the purchase option
 		// and timer.
-		if (vc.ID == "currency_tries" && i2 > 0) {
+		if (vc.ID == ShopAssets.TRIES_CURRENCY_ITEM_ID && amountAdded > 0) {
 			RestartButton.gameObject.SetActive (true);
 			RestartButton.interactable = true;
 			BuyRestartButton.gameObject.SetActive (false);

@@ -31,6 +31,6 @@ public class ShopAssetsListener : MonoBehaviour
 
     void onSoomlaStoreInitialized() { }
 
-    private void onCurrencyBalanceChanged(VirtualCurrency vc, int i1, int i2) { }
+    private void onCurrencyBalanceChanged(VirtualCurrency vc, int balance, int amountAdded) { }
 
 }
