@@ -75,8 +75,8 @@ public class BulletsManager : MonoBehaviour {
 		if (tileCount > 1) {
 			// Shots spawn 50 units further along z than the tile, turned to travel along x. Big
 			// shots deal one damage per tile, so a 4-tile match deals 4.
-			Bullet Temp = ((GameObject)Instantiate (BigFirePrefab, pos + new Vector3 (0, 0, 50), Quaternion.Euler (0, -90f, 90))).GetComponent<Bullet> ();
-			Temp.Damage = tileCount*1;
+			Bullet bullet = ((GameObject)Instantiate (BigFirePrefab, pos + new Vector3 (0, 0, 50), Quaternion.Euler (0, -90f, 90))).GetComponent<Bullet> ();
+			bullet.Damage = tileCount;
 		} else {
 			// Single-tile shots keep the prefab's own Damage.
 			Instantiate (FirePrefab, pos + new Vector3 (0, 0, 50), Quaternion.Euler (0, -90f, 90));
@@ -86,12 +86,12 @@ public class BulletsManager : MonoBehaviour {
 	public void ShootAir(Vector3 pos, int tileCount)
 	{
 		if (tileCount > 1) {
-			Bullet Temp = ((GameObject)Instantiate (BigAirPrefab, pos + new Vector3 (0, 0, 50), Quaternion.Euler (0, -90f, 90))).GetComponent<Bullet> ();
+			Bullet bullet = ((GameObject)Instantiate (BigAirPrefab, pos + new Vector3 (0, 0, 50), Quaternion.Euler (0, -90f, 90))).GetComponent<Bullet> ();
 			// Air deals a quarter damage per tile, so 4 tiles deal 1 and a single tile deals 0.25.
-			Temp.Damage = tileCount*0.25f;
+			bullet.Damage = tileCount*0.25f;
 		} else {
-			Bullet Temp = ((GameObject)Instantiate (AirPrefab, pos + new Vector3 (0, 0, 50), Quaternion.Euler (0, -90f, 90))).GetComponent<Bullet> ();
-			Temp.Damage = 0.25f;
+			Bullet bullet = ((GameObject)Instantiate (AirPrefab, pos + new Vector3 (0, 0, 50), Quaternion.Euler (0, -90f, 90))).GetComponent<Bullet> ();
+			bullet.Damage = 0.25f;
 		}
 
 	}
@@ -99,8 +99,8 @@ public class BulletsManager : MonoBehaviour {
 	public void ShootEarth(Vector3 pos, int tileCount)
 	{
 		if (tileCount > 1) {
-			Bullet Temp = ((GameObject)Instantiate (BigEarthPrefab, pos + new Vector3 (0, 0, 50), Quaternion.Euler (0, -90f, 90))).GetComponent<Bullet> ();
-			Temp.Damage = tileCount*1;
+			Bullet bullet = ((GameObject)Instantiate (BigEarthPrefab, pos + new Vector3 (0, 0, 50), Quaternion.Euler (0, -90f, 90))).GetComponent<Bullet> ();
+			bullet.Damage = tileCount;
 		} else {
 			Instantiate (EarthPrefab, pos + new Vector3 (0, 0, 50), Quaternion.Euler (0, -90f, 90));
 		}
@@ -109,8 +109,8 @@ public class BulletsManager : MonoBehaviour {
 	public void ShootWater(Vector3 pos, int tileCount)
 	{
 		if (tileCount > 1) {
-			Bullet Temp = ((GameObject)Instantiate (BigWaterPrefab, pos + new Vector3 (0, 0, 50), Quaternion.Euler (0, -90f, 90))).GetComponent<Bullet> ();
-			Temp.Damage = tileCount*1;
+			Bullet bullet = ((GameObject)Instantiate (BigWaterPrefab, pos + new Vector3 (0, 0, 50), Quaternion.Euler (0, -90f, 90))).GetComponent<Bullet> ();
+			bullet.Damage = tileCount;
 		} else {
 			Instantiate (WaterPrefab, pos + new Vector3 (0, 0, 50), Quaternion.Euler (0, -90f, 90));
 		}

@@ -7,17 +7,17 @@ public class DeadAudio : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		var Source = GetComponent<AudioSource> ();
-		string temp = string.Empty;
+		string clipPath;
 		// Clips load by Resources path. Every type other than Biggy and Peon plays the dead_middle
 		// clip.
 		if (Type == MyMonsterType.Biggy) {
-			temp = "Sounds/dead_big";
+			clipPath = "Sounds/dead_big";
 		} else if (Type == MyMonsterType.Peon) {
-			temp = "Sounds/middle_start";
+			clipPath = "Sounds/middle_start";
 		} else {
-			temp = "Sounds/dead_middle";
+			clipPath = "Sounds/dead_middle";
 		}
-		Source.clip = Resources.Load<AudioClip>(temp);
+		Source.clip = Resources.Load<AudioClip>(clipPath);
 		Source.Play ();
 		BeginLifeTime = Time.time;
 	}

@@ -121,7 +121,7 @@ public class MainGameStateManager : MonoBehaviour {
         if (PlayerPrefs.HasKey("LastRecordSaved"))
         {
             // A missing key counts as saved (true), not as false.
-            LastRecordSaved = PlayerPrefs.GetInt("LastRecordSaved") == 1 ? true : false;
+            LastRecordSaved = PlayerPrefs.GetInt("LastRecordSaved") == 1;
         }
         else
         {
@@ -146,7 +146,7 @@ public class MainGameStateManager : MonoBehaviour {
     {
         if (PlayerPrefs.HasKey("MaxLevelReached"))
         {
-            MaxLevelReached = PlayerPrefs.GetInt("MaxLevelReached"); ;
+            MaxLevelReached = PlayerPrefs.GetInt("MaxLevelReached");
             MaxPrevLevelReached = PlayerPrefs.GetInt("MaxPrevLevelReached");
         }
         else
@@ -164,8 +164,7 @@ public class MainGameStateManager : MonoBehaviour {
          {
              GameOverTimerActive = PlayerPrefs.GetInt("GameOverTimerActive")>0;
              // The DateTime is stored as a ToBinary string because PlayerPrefs has no 64-bit type.
-             long temp = Convert.ToInt64(PlayerPrefs.GetString("GameOverTimer"));
-             GameOverTimerDateTime = DateTime.FromBinary(temp);
+             GameOverTimerDateTime = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("GameOverTimer")));
          }
          else
          {
@@ -298,12 +297,12 @@ public class MainGameStateManager : MonoBehaviour {
         PlayerPrefs.SetFloat("Damage", 0);
     }
 
-    public void FixDamage(float f)
+    public void FixDamage(float damage)
     {
-        Debug.Log(f*100);
-        // The input is scaled by 100 before it is added, e.g. f = 1.5 adds 150. The label shows
-        // the rounded total.
-        Damage += f*100;
+        Debug.Log(damage*100);
+        // The input is scaled by 100 before it is added, e.g. damage = 1.5 adds 150. The label
+        // shows the rounded total.
+        Damage += damage*100;
         if (ScoreLabel.Instance != null)
         {
             ScoreLabel.Instance.SetValue(Mathf.RoundToInt(Damage));
